@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.OleDb;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using RentaDor.Random.BLL;
@@ -302,6 +303,12 @@ namespace RentaDor.Random.Tests
             {
                 reader.Close();
             }
+
+            // Closing the reader closes its connection, so a second reader opens no more of the file.
+            Func<int> openFiles = () => Directory.GetFiles("/proc/self/fd").Count(fd => new FileInfo(fd).LinkTarget?.EndsWith("database.mdb") == true);
+            var before = openFiles();
+            OleHelper.ExecuteReader("Select House From T_House").Close();
+            Assert.Equal(before, openFiles());
 
             OleHelper.ExecuteTransaction(new[] { "Update T_House Set Flag=true", "Delete From T_Result" });
             Assert.Empty(houses.GetListByFlagIsFalse());

@@ -105,8 +105,8 @@ namespace RentaDor.Random.DAL
         }
 
         /// <summary>
-        /// The connection stays open after this returns. The caller must close the reader, and
-        /// nothing here ties the connection's lifetime to it.
+        /// The connection stays open after this returns. The caller must close the reader, which
+        /// closes the connection too.
         /// </summary>
         public static System.Data.OleDb.OleDbDataReader ExecuteReader(string sql, params System.Data.OleDb.OleDbParameter[] parameters)
         {
@@ -121,7 +121,7 @@ namespace RentaDor.Random.DAL
                     cmd.Parameters.AddRange(parameters);
                 }
 
-                var reader = cmd.ExecuteReader();
+                var reader = cmd.ExecuteReader(System.Data.CommandBehavior.CloseConnection);
 
                 return reader;
             }

@@ -106,7 +106,13 @@ namespace System.Data.OleDb
             }
         }
 
-        public OleDbDataReader ExecuteReader() => new OleDbDataReader(Run(Prepare().ExecuteReader));
+        public OleDbDataReader ExecuteReader() => ExecuteReader(CommandBehavior.Default);
+
+        /// <summary>
+        /// With CloseConnection, closing the reader closes the connection.
+        /// </summary>
+        public OleDbDataReader ExecuteReader(CommandBehavior behavior) =>
+            new OleDbDataReader(Run(() => Prepare().ExecuteReader(behavior)));
 
         public void Dispose()
         {
