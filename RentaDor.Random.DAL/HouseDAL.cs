@@ -124,18 +124,14 @@ namespace RentaDor.Random.DAL
         {
             const string sql = "Delete From T_House";
 
-            var i = OleHelper.ExecuteNonQuery(sql);
-
-            return i;
+            return OleHelper.ExecuteNonQuery(sql);
         }
 
         public int Delete(string house)
         {
             const string sql = "Delete From T_House Where House=@House";
 
-            var i = OleHelper.ExecuteNonQuery(sql, new System.Data.OleDb.OleDbParameter("@House", house));
-
-            return i;
+            return OleHelper.ExecuteNonQuery(sql, new System.Data.OleDb.OleDbParameter("@House", house));
         }
     }
 }

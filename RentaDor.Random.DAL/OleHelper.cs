@@ -121,9 +121,7 @@ namespace RentaDor.Random.DAL
                     cmd.Parameters.AddRange(parameters);
                 }
 
-                var reader = cmd.ExecuteReader(System.Data.CommandBehavior.CloseConnection);
-
-                return reader;
+                return cmd.ExecuteReader(System.Data.CommandBehavior.CloseConnection);
             }
             catch (Exception ex)
             {

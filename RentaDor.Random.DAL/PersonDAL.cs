@@ -211,21 +211,17 @@ namespace RentaDor.Random.DAL
         {
             const string sql = "Delete From T_Person";
 
-            var i = OleHelper.ExecuteNonQuery(sql);
-
-            return i;
+            return OleHelper.ExecuteNonQuery(sql);
         }
 
         public int Delete(string cid)
         {
             const string sql = "Delete From T_Person Where CID=@CID";
 
-            var i = OleHelper.ExecuteNonQuery(
+            return OleHelper.ExecuteNonQuery(
                 sql,
                 new System.Data.OleDb.OleDbParameter("@CID", cid)
                 );
-
-            return i;
         }
 
         /// <summary>

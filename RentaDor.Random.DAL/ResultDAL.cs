@@ -146,9 +146,7 @@ namespace RentaDor.Random.DAL
         {
             const string sql = "Delete From T_Result";
 
-            var i = OleHelper.ExecuteNonQuery(sql);
-
-            return i;
+            return OleHelper.ExecuteNonQuery(sql);
         }
     }
 }
