@@ -50,9 +50,9 @@ namespace RentaDor.Random.BLL
 
         #region 查询数据 Select
 
-         public T_Person GetOne(string person)
+         public T_Person GetOne(string cid)
          {
-             return dal.GetOne(person);
+             return dal.GetOne(cid);
          }
 
          public List<T_Person> GetList()
